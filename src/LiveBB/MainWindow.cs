@@ -1,0 +1,378 @@
+using System;
+using System.Web;
+using Gtk;
+using GLib;
+
+namespace LiveBB {
+
+    /// <summary>
+    /// Borderless widget window holding the stats labels and the private-message counter, refreshed
+    /// once a minute.
+    /// </summary>
+    public class MainWindow : SkinWindow {
+
+        ModifiedLabel labelLiveName;
+        ModifiedLabel labelStatsText;
+        ModifiedLabel labelStatsValues;
+        ModifiedLabel labelCountPM;
+        
+        Gtk.Image iconPM;
+
+		Gtk.EventBox clickableLabel;
+
+        int windowWidth       = 232;
+        int windowHeigthSmall = 69;
+        int windowHeigthBig   = 93;
+        
+		/// <summary>
+		/// Gtk.Application.Run at the end blocks, so the constructor returns only after the main
+		/// loop quits.
+		/// </summary>
+		public MainWindow() : base(BaseConfig.Title) {
+
+			this.Hide();
+			this.InitializeComponent();
+			this.DeleteEvent += new DeleteEventHandler(this.OnWindowDelete);
+			this.SavePosition = true;
+			
+			this.addTrayIcon();
+
+			this.Visible = UserConfig.Visible;
+			this.setZPosition();
+			this.setDesktopLocation();
+			if (UserConfig.Visible) {
+				this.Show();
+			}
+
+          	// The first refresh runs on another thread, so this placeholder shows until
+          	// setControls replaces it.
+          	this.labelLiveName.Text   = "<u>"+Texts.RequestData+"</u>";
+            this.labelLiveName.UseMarkup = true;
+            
+            this.refreshData();
+
+			// refreshData always returns true, so the timer repeats every 60000 ms for the whole
+			// run.
+			GLib.Timeout.Add(60000, new TimeoutHandler(this.refreshData));
+			
+            Gtk.Application.Run();
+        }
+
+        public static void Main(string[] args) {
+
+			try {
+				UserConfig.LoadConfig();
+				BaseConfig.LoadConfig();
+				Texts.LoadTexts();
+				Gtk.Application.Init();
+				// Config and texts are loaded before Gtk init because the window constructor reads
+				// them straight away.
+				new MainWindow();
+			} catch (Exception e) {
+				Console.WriteLine(e.Message);
+			}
+
+        }
+
+
+		private void InitializeComponent() {
+		
+			this.Stick();
+			this.SkipPagerHint  = true;
+			this.SkipTaskbarHint = true;
+			
+			Gdk.Pixbuf backgroundPixbuf = new Gdk.Pixbuf(BaseConfig.ImagePath+"background.png");
+			Gtk.Image  background       = new Gtk.Image(backgroundPixbuf);
+
+           	this.labelLiveName = new ModifiedLabel();
+			this.labelLiveName.SetRegular();
+
+			if (LiveData.ErrorMsg.Length>0) {
+				this.labelLiveName.Text = LiveData.ErrorMsg;
+			} else {
+				this.labelLiveName.Text = "<u>"+BaseConfig.Title+": "+HttpUtility.HtmlEncode(UserConfig.Nickname)+"</u>";
+			}
+            this.labelLiveName.UseMarkup = true;
+
+			this.clickableLabel = new Gtk.EventBox();
+			this.clickableLabel.Add(labelLiveName);
+			this.clickableLabel.VisibleWindow = false;
+			this.clickableLabel.ButtonPressEvent += new ButtonPressEventHandler(this.OnLabeLiveNamelClick);
+			this.clickableLabel.EnterNotifyEvent += new EnterNotifyEventHandler(this.OnLabelLiveEnter);
+			this.clickableLabel.LeaveNotifyEvent += new LeaveNotifyEventHandler(this.OnLabelLiveLeave);
+
+            this.labelStatsText = new ModifiedLabel();
+          	this.labelStatsValues  = new ModifiedLabel();
+          	this.labelStatsValues.Justify = Gtk.Justification.Center;
+
+          	this.labelCountPM     = new ModifiedLabel();
+          	this.labelCountPM.WidthRequest = 12;
+          	this.labelCountPM.Text = LiveData.CountPMS.ToString();
+
+			Gdk.Pixbuf pmPixbuf  = new Gdk.Pixbuf(BaseConfig.ImagePath+"newpm.png");
+			this.iconPM = new Gtk.Image(pmPixbuf);
+			
+			// Position in rechter unterer Ecke 
+			int locX = this.windowWidth - pmPixbuf.Width - 3;
+			int locY = this.windowHeigthSmall - pmPixbuf.Height - 2;
+			
+			Gtk.Fixed fix = new Gtk.Fixed();
+			fix.Add(background);
+			fix.Put(this.clickableLabel,6,5);
+			fix.Put(this.labelStatsText,8,24);
+			fix.Put(this.labelStatsValues,96,24);
+			fix.Put(this.labelCountPM,locX-11,locY+2);
+			fix.Put(this.iconPM,locX,locY);
+			
+			this.Add(fix);
+			this.resizeWindow();
+			this.ShowAll();
+			// "CountPM"-Label und Icon am Anfang verstecken
+			this.labelCountPM.Hide();
+			this.iconPM.Hide();
+			
+		}
+
+		/// <summary>
+		/// The click opens the configured forum link in the configured browser; a failure is only
+		/// logged.
+		/// </summary>
+		private void OnLabeLiveNamelClick(object o, ButtonPressEventArgs args) {
+			string shellCall = UserConfig.Browser + " "+ BaseConfig.Link;
+			try {
+				System.Diagnostics.Process.Start(shellCall);
+			} catch(Exception e) {
+				Console.WriteLine("Could not start Browser: "+e.Message);
+				Console.WriteLine(shellCall);
+			}
+		}
+			
+        private void OnLabelLiveEnter(object o, EnterNotifyEventArgs args) {
+            this.clickableLabel.GdkWindow.Cursor = new Gdk.Cursor(Gdk.CursorType.Hand2);
+        }
+
+        private void OnLabelLiveLeave(object o, LeaveNotifyEventArgs args) {
+            this.clickableLabel.GdkWindow.Cursor = new Gdk.Cursor(Gdk.CursorType.TopLeftArrow);
+        }
+
+		/// <summary>
+		/// Right-clicking the tray icon opens the menu built in OnTrayiconClick.
+		/// </summary>
+		private void addTrayIcon() {
+
+			Gtk.Image trayImage = new Gtk.Image(BaseConfig.ImagePath+"icon.png");
+			Gtk.EventBox eb = new EventBox();
+			eb.Add(trayImage);
+			eb.ButtonPressEvent += new ButtonPressEventHandler (this.OnTrayiconClick);
+
+			Egg.TrayIcon trayIcon = new Egg.TrayIcon(BaseConfig.Title);
+			trayIcon.Add(eb);
+			trayIcon.ShowAll();	
+
+		}
+
+		/// <summary>
+		/// The menu is built afresh on every right click, so its check marks always match the
+		/// current UserConfig values.
+		/// </summary>
+		private void OnTrayiconClick(object o, ButtonPressEventArgs args) {
+
+			// rechte Maustaste
+			if ( args.Event.Button==3 ) {
+				
+				// Menu-Aufbau
+				Gtk.Menu popupMenu = new Menu();
+				
+				// Eintraege erstellen
+				Gtk.CheckMenuItem menuItem1     = new CheckMenuItem(Texts.MenuVisible);
+				Gtk.CheckMenuItem menuItem2     = new CheckMenuItem(Texts.MenuAlwaysOnTop);
+				Gtk.CheckMenuItem menuItem3     = new CheckMenuItem(Texts.MenuLocked);
+				Gtk.SeparatorMenuItem menuItem4 = new SeparatorMenuItem();
+				Gtk.ImageMenuItem menuItem5     = new ImageMenuItem(Texts.MenuPreferences);
+				Gtk.ImageMenuItem menuItem6     = new ImageMenuItem(Texts.MenuAbout);
+				Gtk.SeparatorMenuItem menuItem7 = new SeparatorMenuItem();
+				Gtk.ImageMenuItem menuItem8     = new ImageMenuItem(Texts.MenuExit);
+				
+				// Status und Bilder setzen
+				menuItem1.Active       = UserConfig.Visible;
+				menuItem2.Active       = UserConfig.AlwaysOnTop;
+				menuItem3.Active       = UserConfig.Locked;
+				menuItem5.Image   = new Gtk.Image(Stock.Preferences,IconSize.Menu);
+				menuItem6.Image   = new Gtk.Image(Stock.About,IconSize.Menu);
+				menuItem8.Image   = new Gtk.Image(Stock.Quit,IconSize.Menu);
+
+				// In Menu einfuegen
+				popupMenu.Add(menuItem1);
+				popupMenu.Add(menuItem2);
+				popupMenu.Add(menuItem3);
+				popupMenu.Add(menuItem4);
+				popupMenu.Add(menuItem5);
+				popupMenu.Add(menuItem6);
+				popupMenu.Add(menuItem7);
+				popupMenu.Add(menuItem8);
+
+				// signal handler
+				menuItem1.Activated += new EventHandler (this.OnMenuClick1Visible);
+				menuItem2.Activated += new EventHandler (this.OnMenuClick2AlwaysOnTop);
+				menuItem3.Activated += new EventHandler (this.OnMenuClick3Locked);
+				menuItem5.Activated += new EventHandler (this.OnMennuClick5Preferences);
+				menuItem6.Activated += new EventHandler (this.OnMenuClick6About);
+				menuItem8.Activated += new EventHandler (this.OnMenuClick8Exit);
+
+				// anzeigen
+				popupMenu.ShowAll();
+				// Passing the button and event time lets the menu follow the click that opened it.
+				popupMenu.Popup(null,null,null,IntPtr.Zero,args.Event.Button,args.Event.Time);		
+			} 
+		}
+
+		private void OnMenuClick1Visible(object o, EventArgs args) {
+			// Window visibility and the stored flag are toggled separately; both must start equal
+			// to stay in step.
+			this.Visible = ! this.Visible;
+			UserConfig.Visible = ! UserConfig.Visible;
+			this.setDesktopLocation();
+			this.setZPosition();
+			UserConfig.SaveConfigFile();
+		}
+			
+		private void OnMenuClick2AlwaysOnTop(object o, EventArgs args) {
+			UserConfig.AlwaysOnTop = !UserConfig.AlwaysOnTop;
+			this.setZPosition();
+			this.setDesktopLocation();
+			UserConfig.SaveConfigFile();
+		}
+		
+		private void OnMenuClick3Locked(object o, EventArgs args) {
+			UserConfig.Locked = ! UserConfig.Locked;
+			UserConfig.SaveConfigFile();
+		}
+
+		private void OnMennuClick5Preferences(object o, EventArgs args) {
+			new PreferencesWindow(this);
+		}
+		
+		private void OnMenuClick6About(object o, EventArgs args) {
+			new AboutDialog();
+		}
+		
+		private void OnMenuClick8Exit(object o, EventArgs args) {
+			Gtk.Application.Quit();
+		}
+
+        /// <summary>
+        /// Runs off the GTK thread; widgets are touched only through Gtk.Application.Invoke.
+        /// </summary>
+        private void refreshDataThread() {
+			// With no nickname or hash no request is sent, and only the error text is set.
+			if (UserConfig.Nickname=="" || UserConfig.PWHash=="") {
+				LiveData.ErrorMsg = Texts.ErrorMissingData;
+			} else {
+             	LiveRequest.RequestData(UserConfig.Nickname,UserConfig.PWHash);
+			}
+             Gtk.Application.Invoke(this.setControls);
+        }
+
+        /// <summary>
+        /// Starts a new thread on every tick, so a slow request can overlap the next one.
+        /// </summary>
+        public bool refreshData() {
+             System.Threading.Thread t = new System.Threading.Thread(new System.Threading.ThreadStart(refreshDataThread));
+             t.Start();
+            return true;
+        }
+        
+        private void setControls(object sender, EventArgs args) {
+
+          	if (LiveData.ErrorMsg.Length>0) {
+            	this.labelLiveName.Text = "<u>"+LiveData.ErrorMsg+"</u>";
+            } else {
+            	this.labelLiveName.Text = "<u>"+BaseConfig.Title+": "+HttpUtility.HtmlEncode(UserConfig.Nickname)+"</u>";
+            }
+            this.labelLiveName.UseMarkup = true;
+            setStatsLabels();
+            
+            // The label still holds the last shown count, so the popup appears only when the count
+            // rises, for example from 2 to 3.
+            if (Convert.ToInt32(this.labelCountPM.Text)<LiveData.CountPMS) {
+            	new NewPMDialog();
+            }
+                
+            // A count of zero hides the icon and number instead of showing "0".
+            if (LiveData.CountPMS==0) {
+				this.iconPM.Hide();
+				this.labelCountPM.Hide();
+			} else {
+				this.labelCountPM.Text = LiveData.CountPMS.ToString();
+				this.labelCountPM.Show();
+				this.iconPM.Show();
+			}
+        
+        }
+        
+        private void setDesktopLocation() {
+        	this.Move(UserConfig.PosX,UserConfig.PosY);	
+        }
+        
+		/// <summary>
+		/// Only one flag is set on each call; the other is left as it was.
+		/// </summary>
+		private void setZPosition() {
+			if (! UserConfig.AlwaysOnTop) {
+				this.KeepBelow   = true;
+			} else {
+				this.KeepAbove = true;
+			}
+		}
+		
+		/// <summary>
+		/// Height 93 leaves room for the two favorite rows; 69 fits the three base rows.
+		/// </summary>
+		public void resizeWindow() {
+			
+			if (UserConfig.EnableFavs) {
+				this.Resize(this.windowWidth,this.windowHeigthBig);
+			} else {
+				this.Resize(this.windowWidth,this.windowHeigthSmall);
+			}
+			this.setStatsLabels();
+					
+		}
+		
+		private void setStatsLabels() {
+		
+		
+            this.labelStatsText.Text = Texts.NewPosts+Environment.NewLine
+            						  +Texts.NewThreads+Environment.NewLine
+            						  +Texts.LastVisit;
+          	this.labelStatsValues.Text  = LiveData.CountPosts+Environment.NewLine
+          								 +LiveData.CountThreads+Environment.NewLine
+          								 +LiveData.Timespan;
+
+		 	if (UserConfig.EnableFavs) {
+			 	
+			 	this.labelStatsText.Text   += Environment.NewLine
+			 							     +Texts.FavPosts+Environment.NewLine
+			 							     +Texts.FavThreads;
+			 							     
+			 	this.labelStatsValues.Text += Environment.NewLine
+			 							     +LiveData.CountFavPosts+Environment.NewLine
+			 							     +LiveData.CountFavThreads;
+			 							     
+		 	}
+		
+		}
+		
+        /// <summary>
+        /// Closing the window ends the application; RetVal true stops GTK from running its default
+        /// destroy.
+        /// </summary>
+        private void OnWindowDelete(object sender, DeleteEventArgs a) {
+            Gtk.Application.Quit();
+            a.RetVal = true;
+        }
+
+
+
+    }
+}
