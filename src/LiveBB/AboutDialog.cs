@@ -52,11 +52,11 @@ namespace LiveBB {
 		}
 
 		private void OnLinkClick(object o, ButtonPressEventArgs args) {
-			// The browser setting and the address are joined into one string, so a browser path
-			// containing spaces is not kept apart from the address.
+			// The browser is the program started and the address its argument; the joined string
+			// is only logged.
 			string shellCall = UserConfig.Browser + " http://bulletin-desktop.example";
 			try {
-				System.Diagnostics.Process.Start(shellCall);
+				System.Diagnostics.Process.Start(UserConfig.Browser, "http://bulletin-desktop.example");
 			} catch(Exception e) {
 				// A browser that fails to start is only logged to the console; the dialog stays
 				// open.

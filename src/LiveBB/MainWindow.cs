@@ -140,7 +140,7 @@ namespace LiveBB {
 		private void OnLabeLiveNamelClick(object o, ButtonPressEventArgs args) {
 			string shellCall = UserConfig.Browser + " "+ BaseConfig.Link;
 			try {
-				System.Diagnostics.Process.Start(shellCall);
+				System.Diagnostics.Process.Start(UserConfig.Browser, BaseConfig.Link);
 			} catch(Exception e) {
 				Console.WriteLine("Could not start Browser: "+e.Message);
 				Console.WriteLine(shellCall);
