@@ -41,9 +41,12 @@ namespace LiveBB {
 				return;
 			}
 			// The pointer position inside the window is kept so the window moves without jumping
-			// under the cursor.
-			offsetX = a.Event.X;
-			offsetY = a.Event.Y;
+			// under the cursor. It is taken from the root position, since a press on a child with
+			// its own window, such as the title, gives X and Y inside that child.
+			int originX, originY;
+			this.GdkWindow.GetOrigin(out originX, out originY);
+			offsetX = a.Event.XRoot - originX;
+			offsetY = a.Event.YRoot - originY;
 		}
 
 		private void OnButtonMotionEvent (object o, MotionNotifyEventArgs a)
