@@ -43,8 +43,11 @@ namespace LiveBB {
 			
 			// Positionierung         
 			this.Gravity = Gdk.Gravity.SouthEast;
-			int width  = this.Screen.Width;
-			int posy   = this.Screen.Height;
+			// With south-east gravity the point moved to is still the top-left one plus the size.
+			int popupWidth, popupHeight;
+			this.GetSize(out popupWidth, out popupHeight);
+			int width  = this.Screen.Width - popupWidth;
+			int posy   = this.Screen.Height - popupHeight;
 			this.Move(width,posy);
 
 			// Fenster nach 5 Sekunden zerstoeren
