@@ -104,12 +104,15 @@ namespace LiveBB.Tests
 		[Test]
 		public void NewPMShowsThePopupAtTheNextRefresh()
 		{
-			List<Widget> before = Find<NewPMDialog>(Gtk.Window.ListToplevels());
-			Setup.WriteForum("<PM/>");
+			Setup.WriteForum("");	// the count drops to zero, then rises again
 			try {
 				window.refreshData();
+				Assert.IsTrue(Pump(() => !Find<Gtk.Image>(new Widget[] { window })[1].Visible));
+				List<Widget> before = Find<NewPMDialog>(Gtk.Window.ListToplevels());
+				Setup.WriteForum("<PM/>");
+				window.refreshData();
 				Assert.IsTrue(Pump(() => Find<NewPMDialog>(Gtk.Window.ListToplevels()).Exists(dialog => !before.Contains(dialog))));
-				StringAssert.EndsWith("|2|", Texts(window));
+				StringAssert.EndsWith("|1|", Texts(window));
 				Gtk.Window popup = (Gtk.Window) Find<NewPMDialog>(Gtk.Window.ListToplevels()).Find(dialog => !before.Contains(dialog));
 				int x, y, width, height;
 				popup.GdkWindow.GetOrigin(out x, out y);
@@ -117,7 +120,7 @@ namespace LiveBB.Tests
 				Assert.AreEqual(popup.Screen.Width, x + width);	// in the bottom-right corner
 				Assert.AreEqual(popup.Screen.Height, y + height);
 			} finally {
-				Setup.WriteForum("");
+				Setup.WriteForum("<PM/>");
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace LiveBB.Tests
 			Dir = Path.Combine(Path.GetTempPath(), "livebb-tests-" + Process.GetCurrentProcess().Id);
 			Directory.CreateDirectory(Path.Combine(Dir, "Config"));
 			Environment.CurrentDirectory = Dir;
-			WriteForum("");
+			WriteForum("<PM/>");
 			forum = Process.Start("mono", Path.Combine(root, "ForumStub.exe") + " 8090 forum.xml");
 			for (int i = 0; i < 100; i++) {
 				try {
@@ -52,12 +52,12 @@ namespace LiveBB.Tests
 
 		/// <summary>
 		/// Since the last visit: 3 posts and 2 threads, 2 posts and 1 thread of them on board 1;
-		/// 1 unread message, and morePMs beside it.
+		/// 1 read message, and unreadPMs after it (one &lt;PM/&gt; for each unread message).
 		/// </summary>
-		public static void WriteForum(string morePMs)
+		public static void WriteForum(string unreadPMs)
 		{
 			File.WriteAllText(Path.Combine(Dir, "forum.xml"), "<Forum><User nickname='tester &amp; co' pwhash='" + Hash
-				+ "' lastvisit='2020-01-01T00:00:00'><PM read='true'/><PM/>" + morePMs + "</User><Board id='1'>"
+				+ "' lastvisit='2020-01-01T00:00:00'><PM read='true'/>" + unreadPMs + "</User><Board id='1'>"
 				+ "<Thread time='2019-06-01T00:00:00'><Post time='2019-06-01T00:00:00'/><Post time='2020-02-01T00:00:00'/></Thread>"
 				+ "<Thread time='2020-03-01T00:00:00'><Post time='2020-03-01T00:00:00'/></Thread></Board><Board id='2'>"
 				+ "<Thread time='2020-04-01T00:00:00'><Post time='2020-04-01T00:00:00'/></Thread></Board></Forum>");

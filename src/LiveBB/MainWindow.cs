@@ -292,8 +292,8 @@ namespace LiveBB {
             this.labelLiveName.UseMarkup = true;
             setStatsLabels();
             
-            // The label still holds the last shown count, so the popup appears only when the count
-            // rises, for example from 2 to 3.
+            // The label holds the last count, zero included, so the popup appears whenever the
+            // count rises, for example from 0 to 1 or from 2 to 3.
             if (Convert.ToInt32(this.labelCountPM.Text)<LiveData.CountPMS) {
             	new NewPMDialog();
             }
@@ -302,6 +302,7 @@ namespace LiveBB {
             if (LiveData.CountPMS==0) {
 				this.iconPM.Hide();
 				this.labelCountPM.Hide();
+				this.labelCountPM.Text = "0";
 			} else {
 				this.labelCountPM.Text = LiveData.CountPMS.ToString();
 				this.labelCountPM.Show();
