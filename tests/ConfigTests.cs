@@ -21,6 +21,7 @@ namespace LiveBB.Tests
 			UserConfig.Favorites = "1,4";
 			UserConfig.PosX = 12;
 			UserConfig.PosY = 34;
+			UserConfig.Browser = "/opt/Tom & Jerry/browser";
 			UserConfig.SaveConfigFile();
 			UserConfig.Nickname = "";
 			UserConfig.Locked = false;
@@ -36,6 +37,7 @@ namespace LiveBB.Tests
 			Assert.AreEqual("1,4", UserConfig.Favorites);
 			Assert.AreEqual(12, UserConfig.PosX);
 			Assert.AreEqual(34, UserConfig.PosY);
+			Assert.AreEqual("/opt/Tom & Jerry/browser", UserConfig.Browser);
 		}
 
 		[Test]

@@ -268,7 +268,8 @@ namespace LiveBB
 				sw.WriteLine("\t<Autostart>" + autostart + "</Autostart>");
 				sw.WriteLine("\t<EnableFavs>" + enableFavs + "</EnableFavs>");
 				sw.WriteLine("\t<Favorites>" + favorites+ "</Favorites>");
-				sw.WriteLine("\t<Browser>" + browser+ "</Browser>");
+				// Escaped so a path with & or < keeps the file readable; loading reads it back as text.
+				sw.WriteLine("\t<Browser>" + System.Security.SecurityElement.Escape(browser)+ "</Browser>");
 				// The nickname is URL-encoded so characters such as < or & cannot break the XML.
 				// Loading decodes it again.
 				sw.WriteLine("\t<Nickname>" + HttpUtility.UrlEncode(nickname) + "</Nickname>");
