@@ -13,6 +13,8 @@ namespace LiveBB {
 			this.Hide();
 			this.preferencesWindow = preferencesWindow;
 			preferencesWindow.Hide();
+			// Closing the prompt any other way, such as Escape, brings the preferences back too.
+			this.Destroyed += delegate { preferencesWindow.Show(); };
 			
 			this.SetPosition(WindowPosition.CenterAlways);
 			this.Modal = true;
@@ -55,8 +57,6 @@ namespace LiveBB {
 			if (key.Key == Gdk.Key.Return ) {
 				string hash = UserConfig.getMD5Hash(entry.Text);
 				this.preferencesWindow.SetPWHash(hash);
-				// The preferences window comes back only after Return, because closing the prompt
-				// any other way is not handled here.
 				this.preferencesWindow.Show();
 				this.Dispose();
 				this.Destroy();
