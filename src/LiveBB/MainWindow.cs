@@ -21,8 +21,8 @@ namespace LiveBB {
 		Gtk.EventBox clickableLabel;
 
         int windowWidth       = 232;
-        int windowHeigthSmall = 69;
-        int windowHeigthBig   = 93;
+        int windowHeightSmall = 69;
+        int windowHeightBig   = 93;
         
 		/// <summary>
 		/// Gtk.Application.Run at the end blocks, so the constructor returns only after the main
@@ -97,7 +97,7 @@ namespace LiveBB {
 			this.clickableLabel = new Gtk.EventBox();
 			this.clickableLabel.Add(labelLiveName);
 			this.clickableLabel.VisibleWindow = false;
-			this.clickableLabel.ButtonPressEvent += new ButtonPressEventHandler(this.OnLabeLiveNamelClick);
+			this.clickableLabel.ButtonPressEvent += new ButtonPressEventHandler(this.OnLabelLiveNameClick);
 			this.clickableLabel.EnterNotifyEvent += new EnterNotifyEventHandler(this.OnLabelLiveEnter);
 			this.clickableLabel.LeaveNotifyEvent += new LeaveNotifyEventHandler(this.OnLabelLiveLeave);
 
@@ -114,7 +114,7 @@ namespace LiveBB {
 			
 			// Position in rechter unterer Ecke 
 			int locX = this.windowWidth - pmPixbuf.Width - 3;
-			int locY = this.windowHeigthSmall - pmPixbuf.Height - 2;
+			int locY = this.windowHeightSmall - pmPixbuf.Height - 2;
 			
 			Gtk.Fixed fix = new Gtk.Fixed();
 			fix.Add(background);
@@ -137,7 +137,7 @@ namespace LiveBB {
 		/// The click opens the configured forum link in the configured browser; a failure is only
 		/// logged.
 		/// </summary>
-		private void OnLabeLiveNamelClick(object o, ButtonPressEventArgs args) {
+		private void OnLabelLiveNameClick(object o, ButtonPressEventArgs args) {
 			string shellCall = UserConfig.Browser + " "+ BaseConfig.Link;
 			try {
 				System.Diagnostics.Process.Start(UserConfig.Browser, BaseConfig.Link);
@@ -215,7 +215,7 @@ namespace LiveBB {
 				menuItem1.Activated += new EventHandler (this.OnMenuClick1Visible);
 				menuItem2.Activated += new EventHandler (this.OnMenuClick2AlwaysOnTop);
 				menuItem3.Activated += new EventHandler (this.OnMenuClick3Locked);
-				menuItem5.Activated += new EventHandler (this.OnMennuClick5Preferences);
+				menuItem5.Activated += new EventHandler (this.OnMenuClick5Preferences);
 				menuItem6.Activated += new EventHandler (this.OnMenuClick6About);
 				menuItem8.Activated += new EventHandler (this.OnMenuClick8Exit);
 
@@ -248,7 +248,7 @@ namespace LiveBB {
 			UserConfig.SaveConfigFile();
 		}
 
-		private void OnMennuClick5Preferences(object o, EventArgs args) {
+		private void OnMenuClick5Preferences(object o, EventArgs args) {
 			new PreferencesWindow(this);
 		}
 		
@@ -332,9 +332,9 @@ namespace LiveBB {
 		public void resizeWindow() {
 			
 			if (UserConfig.EnableFavs) {
-				this.Resize(this.windowWidth,this.windowHeigthBig);
+				this.Resize(this.windowWidth,this.windowHeightBig);
 			} else {
-				this.Resize(this.windowWidth,this.windowHeigthSmall);
+				this.Resize(this.windowWidth,this.windowHeightSmall);
 			}
 			this.setStatsLabels();
 					
