@@ -184,40 +184,40 @@ namespace LiveBB {
 				Gtk.Menu popupMenu = new Menu();
 				
 				// Eintraege erstellen
-				Gtk.CheckMenuItem menuItem1     = new CheckMenuItem(Texts.MenuVisible);
-				Gtk.CheckMenuItem menuItem2     = new CheckMenuItem(Texts.MenuAlwaysOnTop);
-				Gtk.CheckMenuItem menuItem3     = new CheckMenuItem(Texts.MenuLocked);
-				Gtk.SeparatorMenuItem menuItem4 = new SeparatorMenuItem();
-				Gtk.ImageMenuItem menuItem5     = new ImageMenuItem(Texts.MenuPreferences);
-				Gtk.ImageMenuItem menuItem6     = new ImageMenuItem(Texts.MenuAbout);
-				Gtk.SeparatorMenuItem menuItem7 = new SeparatorMenuItem();
-				Gtk.ImageMenuItem menuItem8     = new ImageMenuItem(Texts.MenuExit);
+				Gtk.CheckMenuItem menuItemVisible     = new CheckMenuItem(Texts.MenuVisible);
+				Gtk.CheckMenuItem menuItemAlwaysOnTop = new CheckMenuItem(Texts.MenuAlwaysOnTop);
+				Gtk.CheckMenuItem menuItemLocked      = new CheckMenuItem(Texts.MenuLocked);
+				Gtk.SeparatorMenuItem separatorItem1  = new SeparatorMenuItem();
+				Gtk.ImageMenuItem menuItemPreferences = new ImageMenuItem(Texts.MenuPreferences);
+				Gtk.ImageMenuItem menuItemAbout       = new ImageMenuItem(Texts.MenuAbout);
+				Gtk.SeparatorMenuItem separatorItem2  = new SeparatorMenuItem();
+				Gtk.ImageMenuItem menuItemExit        = new ImageMenuItem(Texts.MenuExit);
 				
 				// Status und Bilder setzen
-				menuItem1.Active       = UserConfig.Visible;
-				menuItem2.Active       = UserConfig.AlwaysOnTop;
-				menuItem3.Active       = UserConfig.Locked;
-				menuItem5.Image   = new Gtk.Image(Stock.Preferences,IconSize.Menu);
-				menuItem6.Image   = new Gtk.Image(Stock.About,IconSize.Menu);
-				menuItem8.Image   = new Gtk.Image(Stock.Quit,IconSize.Menu);
+				menuItemVisible.Active     = UserConfig.Visible;
+				menuItemAlwaysOnTop.Active = UserConfig.AlwaysOnTop;
+				menuItemLocked.Active      = UserConfig.Locked;
+				menuItemPreferences.Image  = new Gtk.Image(Stock.Preferences,IconSize.Menu);
+				menuItemAbout.Image        = new Gtk.Image(Stock.About,IconSize.Menu);
+				menuItemExit.Image         = new Gtk.Image(Stock.Quit,IconSize.Menu);
 
 				// In Menu einfuegen
-				popupMenu.Add(menuItem1);
-				popupMenu.Add(menuItem2);
-				popupMenu.Add(menuItem3);
-				popupMenu.Add(menuItem4);
-				popupMenu.Add(menuItem5);
-				popupMenu.Add(menuItem6);
-				popupMenu.Add(menuItem7);
-				popupMenu.Add(menuItem8);
+				popupMenu.Add(menuItemVisible);
+				popupMenu.Add(menuItemAlwaysOnTop);
+				popupMenu.Add(menuItemLocked);
+				popupMenu.Add(separatorItem1);
+				popupMenu.Add(menuItemPreferences);
+				popupMenu.Add(menuItemAbout);
+				popupMenu.Add(separatorItem2);
+				popupMenu.Add(menuItemExit);
 
 				// signal handler
-				menuItem1.Activated += new EventHandler (this.OnMenuClick1Visible);
-				menuItem2.Activated += new EventHandler (this.OnMenuClick2AlwaysOnTop);
-				menuItem3.Activated += new EventHandler (this.OnMenuClick3Locked);
-				menuItem5.Activated += new EventHandler (this.OnMenuClick5Preferences);
-				menuItem6.Activated += new EventHandler (this.OnMenuClick6About);
-				menuItem8.Activated += new EventHandler (this.OnMenuClick8Exit);
+				menuItemVisible.Activated += new EventHandler (this.OnMenuClickVisible);
+				menuItemAlwaysOnTop.Activated += new EventHandler (this.OnMenuClickAlwaysOnTop);
+				menuItemLocked.Activated += new EventHandler (this.OnMenuClickLocked);
+				menuItemPreferences.Activated += new EventHandler (this.OnMenuClickPreferences);
+				menuItemAbout.Activated += new EventHandler (this.OnMenuClickAbout);
+				menuItemExit.Activated += new EventHandler (this.OnMenuClickExit);
 
 				// anzeigen
 				popupMenu.ShowAll();
@@ -226,7 +226,7 @@ namespace LiveBB {
 			} 
 		}
 
-		private void OnMenuClick1Visible(object o, EventArgs args) {
+		private void OnMenuClickVisible(object o, EventArgs args) {
 			// Window visibility and the stored flag are toggled separately; both must start equal
 			// to stay in step.
 			this.Visible = ! this.Visible;
@@ -236,27 +236,27 @@ namespace LiveBB {
 			UserConfig.SaveConfigFile();
 		}
 			
-		private void OnMenuClick2AlwaysOnTop(object o, EventArgs args) {
+		private void OnMenuClickAlwaysOnTop(object o, EventArgs args) {
 			UserConfig.AlwaysOnTop = !UserConfig.AlwaysOnTop;
 			this.setZPosition();
 			this.setDesktopLocation();
 			UserConfig.SaveConfigFile();
 		}
 		
-		private void OnMenuClick3Locked(object o, EventArgs args) {
+		private void OnMenuClickLocked(object o, EventArgs args) {
 			UserConfig.Locked = ! UserConfig.Locked;
 			UserConfig.SaveConfigFile();
 		}
 
-		private void OnMenuClick5Preferences(object o, EventArgs args) {
+		private void OnMenuClickPreferences(object o, EventArgs args) {
 			new PreferencesWindow(this);
 		}
 		
-		private void OnMenuClick6About(object o, EventArgs args) {
+		private void OnMenuClickAbout(object o, EventArgs args) {
 			new AboutDialog();
 		}
 		
-		private void OnMenuClick8Exit(object o, EventArgs args) {
+		private void OnMenuClickExit(object o, EventArgs args) {
 			Gtk.Application.Quit();
 		}
 
