@@ -21,19 +21,19 @@ namespace LiveBB {
 			headline.Text = "<span weight=\"bold\" size=\"large\">LiveBB</span>";
 			headline.UseMarkup = true;
 
-			Gtk.Label label1   = new Gtk.Label();
-			label1.Justify = Gtk.Justification.Center;
-			label1.Text    =  "Desktop-Tool for Bulletin Boards" + Environment.NewLine;
+			Gtk.Label labelDescription = new Gtk.Label();
+			labelDescription.Justify = Gtk.Justification.Center;
+			labelDescription.Text    =  "Desktop-Tool for Bulletin Boards" + Environment.NewLine;
 			
-			Gtk.Label label2   = new Gtk.Label();
-			label2.Text     = "Copyright (C) 2007";
+			Gtk.Label labelCopyright = new Gtk.Label();
+			labelCopyright.Text = "Copyright (C) 2007";
 
-			Gtk.Label label3 = new Gtk.Label();
-			label3.Text      = "<span color=\"blue\" ><u>http://bulletin-desktop.example</u></span>";
-			label3.UseMarkup = true;
+			Gtk.Label labelLink = new Gtk.Label();
+			labelLink.Text      = "<span color=\"blue\" ><u>http://bulletin-desktop.example</u></span>";
+			labelLink.UseMarkup = true;
 
 			this.clickableLabel = new Gtk.EventBox();
-			this.clickableLabel.Add(label3);
+			this.clickableLabel.Add(labelLink);
 			// Without a visible window the event box takes no background, so the label keeps the
 			// dialog's look while still receiving clicks.
 			this.clickableLabel.VisibleWindow = false;
@@ -42,11 +42,11 @@ namespace LiveBB {
 			this.clickableLabel.LeaveNotifyEvent += new LeaveNotifyEventHandler(this.OnLinkLeave);
 
 			Gtk.HBox hbox_copyright = new Gtk.HBox(false,0);
-			hbox_copyright.PackStart(label2,false,false,0);
+			hbox_copyright.PackStart(labelCopyright,false,false,0);
 			hbox_copyright.PackStart(this.clickableLabel,false,false,4);
 			
 			this.VBox.Add(headline);
-			this.VBox.Add(label1);
+			this.VBox.Add(labelDescription);
 			this.VBox.Add(hbox_copyright);
 			this.ShowAll();
 		}

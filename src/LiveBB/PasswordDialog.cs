@@ -28,8 +28,8 @@ namespace LiveBB {
 			this.Decorated = false;
 			this.HeightRequest = 32;
 			
-			ModifiedLabel label1 = new ModifiedLabel();
-			label1.Text     = Texts.PreferencesPassword;
+			ModifiedLabel labelPassword = new ModifiedLabel();
+			labelPassword.Text = Texts.PreferencesPassword;
 		    
 		    Gtk.Entry entry = new Gtk.Entry();
 		    entry.WidthRequest = 210;
@@ -39,7 +39,7 @@ namespace LiveBB {
 		    entry.KeyReleaseEvent += new KeyReleaseEventHandler(this.OnKeyReleased);
 		    
 			Gtk.HBox hbox = new Gtk.HBox(false,0);
-			hbox.PackStart(label1,false,false,4);
+			hbox.PackStart(labelPassword,false,false,4);
 			hbox.PackStart(entry,false,false,4);
 
 			this.Remove(this.VBox);
