@@ -20,8 +20,7 @@ namespace LiveBB {
 			this.Decorated = false;
 			this.KeepAbove = true;
 
-			int strutHeight = 24;
-			this.HeightRequest = strutHeight;
+			this.HeightRequest = 24;
 					
 			// Objekte erstellen
           	Pixbuf pixIconNewPM = new Pixbuf(BaseConfig.ImagePath+"icon.png");
@@ -46,9 +45,9 @@ namespace LiveBB {
 			// With south-east gravity the point moved to is still the top-left one plus the size.
 			int popupWidth, popupHeight;
 			this.GetSize(out popupWidth, out popupHeight);
-			int width  = this.Screen.Width - popupWidth;
+			int posx   = this.Screen.Width - popupWidth;
 			int posy   = this.Screen.Height - popupHeight;
-			this.Move(width,posy);
+			this.Move(posx,posy);
 
 			// Fenster nach 5 Sekunden zerstoeren
 			GLib.Timeout.Add(5000, new TimeoutHandler(this.destroyWindow));
