@@ -380,10 +380,9 @@ namespace LiveBB
 		/// </summary>
 		public static string getMD5Hash(String toEncode) {
 			MD5 md5 = new MD5CryptoServiceProvider();
-			Encoding Enc = Encoding.GetEncoding(BaseConfig.Encoding);
-			byte[] code = md5.ComputeHash(Enc.GetBytes(toEncode));
-			String hash = byteToString(code);
-			return hash;
+			Encoding enc = Encoding.GetEncoding(BaseConfig.Encoding);
+			byte[] code = md5.ComputeHash(enc.GetBytes(toEncode));
+			return byteToString(code);
 		}
 		
 		private static String byteToString(byte[] bytearray) {
