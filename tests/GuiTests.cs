@@ -1,4 +1,4 @@
-// The jobs as a user does them, under Xvfb with trayer: clicks and drags are real pointer events
+// The widget used as a user uses it, under Xvfb with trayer: clicks and drags are real pointer events
 // from xdotool.
 using System;
 using System.Collections.Generic;
